@@ -13,7 +13,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Owin;
 using Microsoft.Owin;
-using System.Web.Optimization;
 using Microsoft.AspNet.FriendlyUrls;
 using Microsoft.AspNet.FriendlyUrls.Resolvers;
 
