@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using BrabeFen.Log4Net;
 using Newtonsoft.Json;
 using BrabeFen.Models.TokenModels;
 using BrabeFen.Properties;
@@ -52,7 +51,7 @@ namespace BrabeFen.Rest
                         PayerEmail = txtPayerEmail.Text.Trim(),
                         PayerMobile = txtPayerMobile.Text.Trim(),
                         PayerNm = txtPayerNm.Text.Trim(),
-                        PayerIP = Request.GetClientIP(validateProxy: false)
+                        PayerIP = Request.GetClientIP(GetLan: false)
                     });
                     // Kept in a variable because the same order ID must appear both in the signed
                     // text and in the body.

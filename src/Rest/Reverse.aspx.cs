@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using BrabeFen.Log4Net;
 using Newtonsoft.Json;
 using BrabeFen.Models.PaymentModels;
 using BrabeFen.Properties;

@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using BrabeFen.Log4Net;
 using BrabeFen.TeltazoIPGRouteService;
 using BrabeFen.Properties;
 

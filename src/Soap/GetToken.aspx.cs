@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using BrabeFen.Log4Net;
 using BrabeFen.TeltazoIPGRouteService;
 using BrabeFen.Properties;
 
@@ -62,7 +61,7 @@ namespace BrabeFen.Soap
                             PayerEmail = txtPayerEmail.Text.Trim(),
                             PayerMobile = txtPayerMobile.Text.Trim(),
                             PayerNm = txtPayerNm.Text.Trim(),
-                            PayerIP = Request.GetClientIP(validateProxy: false)
+                            PayerIP = Request.GetClientIP(GetLan: false)
                         }
                     });
                     // A nonzero result code is turned into an exception so its message goes to

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using BrabeFen.Log4Net;
 using BrabeFen.Properties;
 
 namespace BrabeFen.Soap
