@@ -1,0 +1,13 @@
+namespace BrabeFen.Soap
+{
+    public partial class Payment
+    {
+        protected System.Web.UI.WebControls.PlaceHolder ErrorMessage;
+        protected System.Web.UI.WebControls.Literal FailureText;
+        protected System.Web.UI.WebControls.TextBox txtMrchID;
+        protected System.Web.UI.WebControls.TextBox txtTerminalID;
+        protected System.Web.UI.WebControls.TextBox txtUserName;
+        protected System.Web.UI.WebControls.TextBox txtPSW;
+        protected System.Web.UI.WebControls.TextBox txtToken;
+    }
+}
