@@ -10,7 +10,7 @@ work=$(mktemp -d)
 dotnet build src/BrabeFen.csproj -nologo -v q
 pids=""
 trap 'kill $pids 2>/dev/null; rm -rf "$work"' EXIT
-python3 stubs/gateway.py & pids="$pids $!"
+python3 stubs/gateway.py > "$work/gateway.log" 2>&1 & pids="$pids $!"
 fastcgi-mono-server4 /applications=/:"$root/src" /socket=tcp:127.0.0.1:9000 > "$work/mono.log" 2>&1 & pids="$pids $!"
 cat > "$work/nginx.conf" <<CONF
 daemon off;

@@ -80,6 +80,8 @@ def form_page(title, action, fields, body=""):
 
 
 class Handler(BaseHTTPRequestHandler):
+    protocol_version = "HTTP/1.1"
+
     def send(self, status, content_type, text):
         data = text.encode("utf-8")
         self.send_response(status)
