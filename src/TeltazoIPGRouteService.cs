@@ -34,6 +34,7 @@ namespace BrabeFen.TeltazoIPGRouteService
         }
     }
 
+    // The payer's fields that travel with an order.
     public class AppExtraInf
     {
         public string PayerNm { get; set; }
@@ -59,6 +60,7 @@ namespace BrabeFen.TeltazoIPGRouteService
         public AppExtraInf AppExtraInf { get; set; }
     }
 
+    // The gateway's answer to GetToken.
     public class TokenResponse
     {
         public int ResCod { get; set; }
@@ -76,6 +78,7 @@ namespace BrabeFen.TeltazoIPGRouteService
         public string Token { get; set; }
     }
 
+    // The gateway's answer to Confirm and Reverse: the transaction's fields.
     public class ConfReverse
     {
         public int ResCod { get; set; }

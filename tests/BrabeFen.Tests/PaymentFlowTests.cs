@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace BrabeFen.Tests
+{
+    // The jobs of one flow, Soap/ or Rest/, through the started site and gateway stand-in.
+    public abstract class PaymentFlowTests
+    {
+        protected abstract string Kind { get; }
+        protected abstract string Amount { get; }
+        protected abstract Dictionary<string, string> Credentials();
+
+        private Dictionary<string, string> Credentials(string token)
+        {
+            var boxes = Credentials();
+            boxes["txtToken"] = token;
+            return boxes;
+        }
+
+        protected Task<string> GetToken(Site site, string amount, Dictionary<string, string> boxes = null)
+        {
+            boxes = boxes ?? Credentials();
+            boxes["txtAmount"] = amount;
+            boxes["txtPayID"] = "INV-7";
+            boxes["txtDocDate"] = "1403/01/01";
+            boxes["txtExtraInfo"] = "extra";
+            boxes["txtPayerNm"] = "علی";
+            boxes["txtPayerMobile"] = "09120000000";
+            boxes["txtPayerEmail"] = "a@b.c";
+            boxes["txtDscr"] = "desc";
+            return site.PostBack("/" + Kind + "/GetToken", boxes, "btnGetToken");
+        }
+
+        protected async Task<string> PaymentForm(Site site, string token)
+        {
+            return await site.PostBack("/" + Kind + "/Payment", Credentials(token), "btnConnectToShaparak");
+        }
+
+        private async Task<string> PaidToken(Site site)
+        {
+            string token = Site.Box(await GetToken(site, Amount), "txtToken");
+            await site.PayAtGateway(await PaymentForm(site, token));
+            return token;
+        }
+
+        [Fact]
+        public async Task GetTokenShowsANewTokenEachTimeOrTheGatewaysRefusal()
+        {
+            var site = new Site();
+            string first = Site.Box(await GetToken(site, Amount), "txtToken");
+            string second = Site.Box(await GetToken(site, Amount), "txtToken");
+            Assert.NotEqual("", first);
+            Assert.NotEqual("", second);
+            Assert.NotEqual(first, second);
+
+            string refused = await GetToken(site, "0");
+            Assert.Equal("مبلغ باید بیشتر از صفر باشد", Site.Danger(refused));
+            Assert.Equal("", Site.Box(refused, "txtToken"));
+        }
+
+        [Fact]
+        public async Task PaymentPostsToTheGatewayAndPayingLandsOnPaymentResult()
+        {
+            var site = new Site();
+            string token = Site.Box(await GetToken(site, Amount), "txtToken");
+            string form = await PaymentForm(site, token);
+            Assert.Contains("action=\"" + Site.Gateway + "/Route/Payment\"", form);
+            Assert.Equal(token, Site.HiddenFields(form)["Token"]);
+
+            string result = await site.PayAtGateway(form);
+            Assert.Equal("/PaymentResult", site.Last.RequestMessage.RequestUri.AbsolutePath);
+            Assert.Contains("class=\"text-success\"", result);
+            Assert.Equal(new[] { "M1", "T1", "INV-7", "extra", "علی", "09120000000", "a@b.c", "desc", token },
+                new[] { "txtMrchID", "txtTerminalID", "txtPayID", "txtExtraInf", "txtPayerNm", "txtPayerMobile", "txtPayerEmail", "txtDescr", "txtToken" }
+                .Select(id => Site.Box(result, id)));
+
+            token = Site.Box(await GetToken(site, Amount), "txtToken");
+            Assert.Contains("class=\"text-danger\"", await site.PayAtGateway(await PaymentForm(site, token), "Cancel"));
+        }
+
+        [Fact]
+        public async Task ConfirmListsThePaidTransactionAndRefusesAnUnpaidOrUnknownToken()
+        {
+            var site = new Site();
+            string html = await site.PostBack("/" + Kind + "/Confirm", Credentials(await PaidToken(site)), "btnConfirm");
+            Assert.Contains("<ul class=\"text-success\">", html);
+            Assert.Contains("<li>مبلغ : " + Amount + "</li>", html);
+            Assert.Contains("<li>موبایل پرداخت کننده : 09120000000</li>", html);
+            Assert.Contains("<li>شماره کارت : 603799******7890</li>", html);
+
+            string unpaid = Site.Box(await GetToken(site, Amount), "txtToken");
+            Assert.Equal("تراکنش پرداخت نشده است", Site.Danger(await site.PostBack("/" + Kind + "/Confirm", Credentials(unpaid), "btnConfirm")));
+            Assert.Equal("توکن نامعتبر است", Site.Danger(await site.PostBack("/" + Kind + "/Confirm", Credentials("unknown"), "btnConfirm")));
+        }
+
+        [Fact]
+        public async Task ReverseListsThePaidTransactionOnce()
+        {
+            var site = new Site();
+            var boxes = Credentials(await PaidToken(site));
+            string html = await site.PostBack("/" + Kind + "/Reverse", boxes, "btnReverse");
+            Assert.Contains("<ul class=\"text-success\">", html);
+            Assert.Contains("<li>شناسه پرداخت : INV-7</li>", html);
+            Assert.Equal("این درخواست قبلا انجام شده است", Site.Danger(await site.PostBack("/" + Kind + "/Reverse", boxes, "btnReverse")));
+        }
+    }
+
+    public class SoapTests : PaymentFlowTests
+    {
+        protected override string Kind => "Soap";
+        protected override string Amount => "1,500,000";
+
+        protected override Dictionary<string, string> Credentials()
+        {
+            return new Dictionary<string, string> { { "txtMrchID", "M1" }, { "txtTerminalID", "T1" }, { "txtUserName", "user" }, { "txtPSW", "pass" } };
+        }
+    }
+
+    public class RestTests : PaymentFlowTests
+    {
+        public static readonly string Key = Convert.ToBase64String(new byte[32]);
+        public static readonly string IV = Convert.ToBase64String(new byte[16]);
+
+        protected override string Kind => "Rest";
+        protected override string Amount => "2,000,000";
+
+        protected override Dictionary<string, string> Credentials()
+        {
+            return new Dictionary<string, string> { { "txtMrchID", "M1" }, { "txtTerminalID", "T1" }, { "txtKey", Key }, { "txtIV", IV }, { "txtFingrKey", "FP" } };
+        }
+
+        [Fact]
+        public async Task RequestsAreSignedAndABadKeyShowsCryptosMessage()
+        {
+            var site = new Site();
+            string token = Site.Box(await GetToken(site, Amount), "txtToken");
+            Assert.NotEqual("", Site.HiddenFields(await PaymentForm(site, token))["SignData"]);
+
+            var boxes = Credentials();
+            boxes["txtKey"] = "not a key";
+            Assert.StartsWith("کلید یا IV نامعتبر است", Site.Danger(await GetToken(site, Amount, boxes)));
+        }
+    }
+}
