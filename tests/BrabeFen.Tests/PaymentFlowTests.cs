@@ -34,9 +34,15 @@ namespace BrabeFen.Tests
             return site.PostBack("/" + Kind + "/GetToken", boxes, "btnGetToken");
         }
 
-        protected async Task<string> PaymentForm(Site site, string token)
+        protected Task<string> PaymentForm(Site site, string token)
         {
-            return await site.PostBack("/" + Kind + "/Payment", Credentials(token), "btnConnectToShaparak");
+            return site.PostBack("/" + Kind + "/Payment", Credentials(token), "btnConnectToShaparak");
+        }
+
+        // Clicks the button of the Confirm or Reverse page for the token.
+        private Task<string> Transaction(Site site, string page, string token)
+        {
+            return site.PostBack("/" + Kind + "/" + page, Credentials(token), "btn" + page);
         }
 
         private async Task<string> PaidToken(Site site)
@@ -85,26 +91,26 @@ namespace BrabeFen.Tests
         public async Task ConfirmListsThePaidTransactionAndRefusesAnUnpaidOrUnknownToken()
         {
             var site = new Site();
-            string html = await site.PostBack("/" + Kind + "/Confirm", Credentials(await PaidToken(site)), "btnConfirm");
+            string html = await Transaction(site, "Confirm", await PaidToken(site));
             Assert.Contains("<ul class=\"text-success\">", html);
             Assert.Contains("<li>مبلغ : " + Amount + "</li>", html);
             Assert.Contains("<li>موبایل پرداخت کننده : 09120000000</li>", html);
             Assert.Contains("<li>شماره کارت : 603799******7890</li>", html);
 
             string unpaid = Site.Box(await GetToken(site, Amount), "txtToken");
-            Assert.Equal("تراکنش پرداخت نشده است", Site.Danger(await site.PostBack("/" + Kind + "/Confirm", Credentials(unpaid), "btnConfirm")));
-            Assert.Equal("توکن نامعتبر است", Site.Danger(await site.PostBack("/" + Kind + "/Confirm", Credentials("unknown"), "btnConfirm")));
+            Assert.Equal("تراکنش پرداخت نشده است", Site.Danger(await Transaction(site, "Confirm", unpaid)));
+            Assert.Equal("توکن نامعتبر است", Site.Danger(await Transaction(site, "Confirm", "unknown")));
         }
 
         [Fact]
         public async Task ReverseListsThePaidTransactionOnce()
         {
             var site = new Site();
-            var boxes = Credentials(await PaidToken(site));
-            string html = await site.PostBack("/" + Kind + "/Reverse", boxes, "btnReverse");
+            string token = await PaidToken(site);
+            string html = await Transaction(site, "Reverse", token);
             Assert.Contains("<ul class=\"text-success\">", html);
             Assert.Contains("<li>شناسه پرداخت : INV-7</li>", html);
-            Assert.Equal("این درخواست قبلا انجام شده است", Site.Danger(await site.PostBack("/" + Kind + "/Reverse", boxes, "btnReverse")));
+            Assert.Equal("این درخواست قبلا انجام شده است", Site.Danger(await Transaction(site, "Reverse", token)));
         }
     }
 

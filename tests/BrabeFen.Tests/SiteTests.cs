@@ -36,16 +36,21 @@ namespace BrabeFen.Tests
                 }
         }
 
+        private static string SwitchLink(string html)
+        {
+            return HttpUtility.HtmlDecode(Regex.Match(html, "<div id=\"viewSwitcher\">[^<]*<a href=\"([^\"]*)\"").Groups[1].Value);
+        }
+
         [Fact]
         public async Task ViewSwitcherSwitchesToTheMobileMasterAndBack()
         {
             var site = new Site();
             string desktop = await site.Get("/Soap/GetToken.aspx");
             Assert.DoesNotContain("viewport", desktop);
-            string mobile = await site.Get(HttpUtility.HtmlDecode(Regex.Match(desktop, "<div id=\"viewSwitcher\">[^<]*<a href=\"([^\"]*)\"").Groups[1].Value));
+            string mobile = await site.Get(SwitchLink(desktop));
             Assert.Equal("/Soap/GetToken.aspx", site.Last.RequestMessage.RequestUri.AbsolutePath);
             Assert.Contains("viewport", mobile);
-            string back = await site.Get(HttpUtility.HtmlDecode(Regex.Match(mobile, "<div id=\"viewSwitcher\">[^<]*<a href=\"([^\"]*)\"").Groups[1].Value));
+            string back = await site.Get(SwitchLink(mobile));
             Assert.DoesNotContain("viewport", back);
         }
 
