@@ -73,10 +73,10 @@ namespace BrabeFen.Soap
                                    "<li>شناسه خرید : " + HttpUtility.HtmlEncode(confReverse.OrderID) + "</li>" +
                                    "<li>شماره کارت : " + HttpUtility.HtmlEncode(confReverse.CardNo) + "</li>" +
                                    "<li>اطلاعات اضافی : " + HttpUtility.HtmlEncode(confReverse.ExtraInf) + "</li>" +
-                                   "<li>نام پرداخت کننده : " + HttpUtility.HtmlEncode(confReverse.AppExtraInf.PayerNm) + "</li>" +
-                                   "<li>موبایل پرداخت کننده : " + HttpUtility.HtmlEncode(confReverse.AppExtraInf.PayerMobile) + "</li>" +
-                                   "<li>ایمیل پرداخت کننده : " + HttpUtility.HtmlEncode(confReverse.AppExtraInf.PayerEmail) + "</li>" +
-                                   "<li>توضیحات : " + HttpUtility.HtmlEncode(confReverse.AppExtraInf.Descr) + "</li>" +
+                                   "<li>نام پرداخت کننده : " + HttpUtility.HtmlEncode(confReverse.AppExtraInf?.PayerNm) + "</li>" +
+                                   "<li>موبایل پرداخت کننده : " + HttpUtility.HtmlEncode(confReverse.AppExtraInf?.PayerMobile) + "</li>" +
+                                   "<li>ایمیل پرداخت کننده : " + HttpUtility.HtmlEncode(confReverse.AppExtraInf?.PayerEmail) + "</li>" +
+                                   "<li>توضیحات : " + HttpUtility.HtmlEncode(confReverse.AppExtraInf?.Descr) + "</li>" +
                                    "<li>توکن : " + HttpUtility.HtmlEncode(confReverse.Token) + "</li>";
                     ErrorMessage.Controls.Add(ul);
                 }

@@ -45,9 +45,9 @@ namespace BrabeFen.Tests
             return site.PostBack("/" + Kind + "/" + page, Credentials(token), "btn" + page);
         }
 
-        private async Task<string> PaidToken(Site site)
+        private async Task<string> PaidToken(Site site, bool payer = true)
         {
-            string token = Site.Box(await GetToken(site, Amount), "txtToken");
+            string token = payer ? Site.Box(await GetToken(site, Amount), "txtToken") : await site.TokenWithoutPayer();
             await site.PayAtGateway(await PaymentForm(site, token));
             return token;
         }
@@ -96,6 +96,7 @@ namespace BrabeFen.Tests
             Assert.Contains("<li>مبلغ : " + Amount + "</li>", html);
             Assert.Contains("<li>موبایل پرداخت کننده : 09120000000</li>", html);
             Assert.Contains("<li>شماره کارت : 603799******7890</li>", html);
+            Assert.Contains("<li>نام پرداخت کننده : </li>", await Transaction(site, "Confirm", await PaidToken(site, payer: false)));
 
             string unpaid = Site.Box(await GetToken(site, Amount), "txtToken");
             Assert.Equal("تراکنش پرداخت نشده است", Site.Danger(await Transaction(site, "Confirm", unpaid)));
@@ -111,6 +112,7 @@ namespace BrabeFen.Tests
             Assert.Contains("<ul class=\"text-success\">", html);
             Assert.Contains("<li>شناسه پرداخت : INV-7</li>", html);
             Assert.Equal("این درخواست قبلا انجام شده است", Site.Danger(await Transaction(site, "Reverse", token)));
+            Assert.Contains("<li>توضیحات : </li>", await Transaction(site, "Reverse", await PaidToken(site, payer: false)));
         }
     }
 

@@ -51,6 +51,14 @@ namespace BrabeFen.Tests
             return Post(action.StartsWith("/Route") ? Gateway + action : action, form);
         }
 
+        // A token of an order placed straight at the gateway, with none of the payer's fields.
+        public async Task<string> TokenWithoutPayer()
+        {
+            Last = await client.PostAsync(Gateway + "/api/Payment/GetToken", new StringContent(
+                "{\"MerchantID\": \"M1\", \"TerminalID\": \"T1\", \"Amount\": 1000, \"ReturnURL\": \"" + Root + "/PaymentResult\"}"));
+            return Regex.Match(await Last.Content.ReadAsStringAsync(), "\"Token\": \"(\\w+)\"").Groups[1].Value;
+        }
+
         // Pays, or cancels, the order of a token at the gateway and brings the result to the site.
         public async Task<string> PayAtGateway(string paymentPage, string action = "Pay")
         {
