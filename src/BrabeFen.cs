@@ -104,7 +104,12 @@ namespace BrabeFen
                 else
                     Response.Redirect("~/", false);
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                // A result that can't be read shows as a failure, the reason after the gateway's message.
+                ErrorMessage.InnerText = (Request.Form["Message"] + " " + ex.Message).Trim();
+                ErrorMessage.Attributes["class"] = "text-danger";
+            }
         }
     }
 

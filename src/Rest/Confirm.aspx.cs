@@ -48,9 +48,9 @@ namespace BrabeFen.Rest
                     var request = new RestRequest(Method.POST);
                     request.AddHeader("cache-control", "no-cache");
                     request.AddHeader("Content-Type", "application/json");
-                    // The JSON body is built by string concatenation, so field values go in
-                    // verbatim. The parameter name is not used for a request body.
-                    request.AddParameter("undefined", /*lang=json,strict*/ "{\n    \"MerchantID\": \"" + txtMrchID.Text.ToString() + "\",\n    \"TerminalID\": \"" + txtTerminalID.Text.ToString() + "\",\n    \"SignData\": \"" + ecData + "\",\n    \"Token\": \"" + txtToken.Text.Trim() + "\"\n}", ParameterType.RequestBody);
+                    // The JSON body is built by string concatenation, with the text fields written
+                    // as escaped JSON strings. The parameter name is not used for a request body.
+                    request.AddParameter("undefined", /*lang=json,strict*/ "{\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text.ToString()) + ",\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text.ToString()) + ",\n    \"SignData\": \"" + ecData + "\",\n    \"Token\": " + JsonConvert.ToString(txtToken.Text.Trim()) + "\n}", ParameterType.RequestBody);
                     IRestResponse restResponse = client.Execute(request);
 
                     // IsSuccessful covers both transport errors and non-2xx status codes; either

@@ -78,16 +78,16 @@ namespace BrabeFen.Rest
                     var request = new RestRequest(Method.POST);
                     request.AddHeader("cache-control", "no-cache");
                     request.AddHeader("Content-Type", "application/json");
-                    request.AddParameter("undefined", /*lang=json,strict*/ "{\r\n    \"MerchantID\": \"" + txtMrchID.Text.ToString() +
-                                                                                "\",\r\n    \"TerminalID\": \"" + txtTerminalID.Text.ToString() +
-                                                                                "\",\r\n    \"SignData\": \"" + ecData +
+                    request.AddParameter("undefined", /*lang=json,strict*/ "{\r\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text.ToString()) +
+                                                                                ",\r\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text.ToString()) +
+                                                                                ",\r\n    \"SignData\": \"" + ecData +
                                                                                 "\",\r\n    \"Amount\": " + txtAmount.Text.Trim().Replace(",", "") +
-                                                                                ",\r\n    \"DocDate\": \"" + txtDocDate.Text.Trim() +
-                                                                                "\",\r\n    \"OrderID\": \"" + OrderID +
+                                                                                ",\r\n    \"DocDate\": " + JsonConvert.ToString(txtDocDate.Text.Trim()) +
+                                                                                ",\r\n    \"OrderID\": \"" + OrderID +
                                                                                 "\",\r\n    \"ReturnURL\": \"" + retURL +
-                                                                                "\",\r\n    \"ExtraInf\": \"" + txtExtraInfo.Text.Trim() +
-                                                                                "\",\r\n    \"InvoiceNo\": \"" + txtPayID.Text.Trim() +
-                                                                                "\",\r\n    \"AppExtraInf\": " + AppExtraInf +
+                                                                                "\",\r\n    \"ExtraInf\": " + JsonConvert.ToString(txtExtraInfo.Text.Trim()) +
+                                                                                ",\r\n    \"InvoiceNo\": " + JsonConvert.ToString(txtPayID.Text.Trim()) +
+                                                                                ",\r\n    \"AppExtraInf\": " + AppExtraInf +
                                                                                 "\r\n}", ParameterType.RequestBody);
                     IRestResponse restResponse = client.Execute(request);
 

@@ -45,7 +45,7 @@ namespace BrabeFen.Rest
                     var request = new RestRequest(Method.POST);
                     request.AddHeader("cache-control", "no-cache");
                     request.AddHeader("Content-Type", "application/json");
-                    request.AddParameter("undefined", /*lang=json,strict*/ "{\n    \"MerchantID\": \"" + txtMrchID.Text.ToString() + "\",\n    \"TerminalID\": \"" + txtTerminalID.Text.ToString() + "\",\n    \"SignData\": \"" + ecData + "\",\n    \"Token\": \"" + txtToken.Text.Trim() + "\"\n}", ParameterType.RequestBody);
+                    request.AddParameter("undefined", /*lang=json,strict*/ "{\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text.ToString()) + ",\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text.ToString()) + ",\n    \"SignData\": \"" + ecData + "\",\n    \"Token\": " + JsonConvert.ToString(txtToken.Text.Trim()) + "\n}", ParameterType.RequestBody);
                     IRestResponse restResponse = client.Execute(request);
 
                     // Transport errors and non-2xx replies both fall through to the connection
