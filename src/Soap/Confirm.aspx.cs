@@ -23,10 +23,10 @@ namespace BrabeFen.Soap
         protected void btnConfirm_Click(object sender, EventArgs e)
         {
             BrabeFen.Properties.Settings proSetting = new BrabeFen.Properties.Settings();
-            BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService srvKimI = new BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService();
+            BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService srvIPGRoute = new BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService();
             // Any trailing slashes are trimmed from the configured base address so that appending
             // the service path never yields a double slash.
-            srvKimI.Url = proSetting.IPGWebSrvcURL.TrimEnd("/".ToCharArray()) + "/TeltazoIPGRouteService.asmx";
+            srvIPGRoute.Url = proSetting.IPGWebSrvcURL.TrimEnd("/".ToCharArray()) + "/TeltazoIPGRouteService.asmx";
             // Created up front so that confReverse is never null after the call; the call's result
             // replaces it.
             BrabeFen.TeltazoIPGRouteService.ConfReverse confReverse = new TeltazoIPGRouteService.ConfReverse();
@@ -39,7 +39,7 @@ namespace BrabeFen.Soap
                 if (IsValid)
                 {
                     confReverse =
-                    srvKimI.Confirm(new BrabeFen.TeltazoIPGRouteService.PaymentRequest()
+                    srvIPGRoute.Confirm(new BrabeFen.TeltazoIPGRouteService.PaymentRequest()
                     {
                         MerchantID = txtMrchID.Text.Trim(),
                         Password = txtPSW.Text.Trim(),

@@ -20,8 +20,8 @@ namespace BrabeFen.Soap
         protected void btnGetToken_Click(object sender, EventArgs e)
         {
             BrabeFen.Properties.Settings proSetting = new BrabeFen.Properties.Settings();
-            BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService srvKimI = new BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService();
-            srvKimI.Url = proSetting.IPGWebSrvcURL.TrimEnd("/".ToCharArray()) + "/TeltazoIPGRouteService.asmx";
+            BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService srvIPGRoute = new BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService();
+            srvIPGRoute.Url = proSetting.IPGWebSrvcURL.TrimEnd("/".ToCharArray()) + "/TeltazoIPGRouteService.asmx";
             TeltazoIPGRouteService.TokenResponse trResult = new TeltazoIPGRouteService.TokenResponse();
             string retURL = string.Empty;
 
@@ -42,7 +42,7 @@ namespace BrabeFen.Soap
                     else
                         retURL = HttpContext.Current.Request.Url.Scheme + "://" + HttpContext.Current.Request.Url.Host + "/PaymentResult";
 
-                    trResult = srvKimI.GetToken(new BrabeFen.TeltazoIPGRouteService.GenerateToken()
+                    trResult = srvIPGRoute.GetToken(new BrabeFen.TeltazoIPGRouteService.GenerateToken()
                     {
                         Amount = Convert.ToInt64(txtAmount.Text.Trim().Replace(",", "")),
                         DocDate = txtDocDate.Text.Trim(),

@@ -22,10 +22,10 @@ namespace BrabeFen.Soap
         protected void btnReverse_Click(object sender, EventArgs e)
         {
             BrabeFen.Properties.Settings proSetting = new BrabeFen.Properties.Settings();
-            BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService srvKimI = new BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService();
+            BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService srvIPGRoute = new BrabeFen.TeltazoIPGRouteService.TeltazoIPGRouteService();
             // Unlike Confirm, the address is taken as a whole from this setting rather than built
             // from IPGWebSrvcURL.
-            srvKimI.Url = proSetting.BrabeFen_TeltazoIPGRouteService_TeltazoIPGRouteService;
+            srvIPGRoute.Url = proSetting.BrabeFen_TeltazoIPGRouteService_TeltazoIPGRouteService;
 
 
             try
@@ -34,7 +34,7 @@ namespace BrabeFen.Soap
                 if (IsValid)
                 {
                     BrabeFen.TeltazoIPGRouteService.ConfReverse confReverse =
-                    srvKimI.Reverse(new BrabeFen.TeltazoIPGRouteService.PaymentRequest()
+                    srvIPGRoute.Reverse(new BrabeFen.TeltazoIPGRouteService.PaymentRequest()
                     {
                         MerchantID = txtMrchID.Text.Trim(),
                         Password = txtPSW.Text.Trim(),
