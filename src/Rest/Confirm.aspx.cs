@@ -36,11 +36,11 @@ namespace BrabeFen.Rest
                     // The signed text is merchant ID, terminal ID and token joined by commas, in
                     // that order, e.g. "M1,T1,abc". Only the token is trimmed here, while the JSON
                     // body below uses the same untrimmed IDs.
-                    string txtSignData = string.Join(",", new string[] { txtMrchID.Text.ToString(), txtTerminalID.Text.ToString(), txtToken.Text.Trim() });
+                    string signData = string.Join(",", new string[] { txtMrchID.Text.ToString(), txtTerminalID.Text.ToString(), txtToken.Text.Trim() });
                     Crypto cc = new Crypto(txtKey.Text.Trim(), txtIV.Text.Trim(), txtFingrKey.Text.Trim());
                     // Encrypt reports failure by returning false with a message instead of
                     // throwing; that message is rethrown so the error panel shows it.
-                    if (!cc.Encrypt(txtSignData, ref ecData, ref exMsg))
+                    if (!cc.Encrypt(signData, ref ecData, ref exMsg))
                     {
                         throw new Exception(exMsg);
                     }

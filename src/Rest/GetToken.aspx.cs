@@ -59,7 +59,7 @@ namespace BrabeFen.Rest
                     // Field order in the signed text is merchant ID, terminal ID, amount, document
                     // date, order ID, return URL, extra info and invoice number. Amount loses its
                     // separators exactly as in the body, so both carry the same value.
-                    string txtSignData = string.Join(",",
+                    string signData = string.Join(",",
                                                     new string[] { txtMrchID.Text.ToString(),
                                                         txtTerminalID.Text.ToString(),
                                                         txtAmount.Text.Trim().Replace(",", ""),
@@ -69,7 +69,7 @@ namespace BrabeFen.Rest
                                                         txtExtraInfo.Text.Trim(),
                                                         txtPayID.Text.Trim()
                                                     });
-                    if (!cc.Encrypt(txtSignData, ref ecData, ref exMsg))
+                    if (!cc.Encrypt(signData, ref ecData, ref exMsg))
                     {
                         throw new Exception(exMsg);
                     }

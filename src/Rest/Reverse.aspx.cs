@@ -33,9 +33,9 @@ namespace BrabeFen.Rest
                 {
                     // Signed text is merchant ID, terminal ID and trimmed token joined by commas,
                     // as in Confirm.
-                    string txtSignData = string.Join(",", new string[] { txtMrchID.Text.ToString(), txtTerminalID.Text.ToString(), txtToken.Text.Trim() });
+                    string signData = string.Join(",", new string[] { txtMrchID.Text.ToString(), txtTerminalID.Text.ToString(), txtToken.Text.Trim() });
                     Crypto cc = new Crypto(txtKey.Text.Trim(), txtIV.Text.Trim(), txtFingrKey.Text.Trim());
-                    if (!cc.Encrypt(txtSignData, ref ecData, ref exMsg))
+                    if (!cc.Encrypt(signData, ref ecData, ref exMsg))
                     {
                         throw new Exception(exMsg);
                     }
