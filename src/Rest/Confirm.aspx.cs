@@ -36,7 +36,7 @@ namespace BrabeFen.Rest
                     // The signed text is merchant ID, terminal ID and token joined by commas, in
                     // that order, e.g. "M1,T1,abc". Only the token is trimmed here, while the JSON
                     // body below uses the same untrimmed IDs.
-                    string signData = string.Join(",", new string[] { txtMrchID.Text.ToString(), txtTerminalID.Text.ToString(), txtToken.Text.Trim() });
+                    string signData = string.Join(",", new string[] { txtMrchID.Text, txtTerminalID.Text, txtToken.Text.Trim() });
                     Crypto cc = new Crypto(txtKey.Text.Trim(), txtIV.Text.Trim(), txtFingrKey.Text.Trim());
                     // Encrypt reports failure by returning false with a message instead of
                     // throwing; that message is rethrown so the error panel shows it.
@@ -50,7 +50,7 @@ namespace BrabeFen.Rest
                     request.AddHeader("Content-Type", "application/json");
                     // The JSON body is built by string concatenation, with the text fields written
                     // as escaped JSON strings. The parameter name is not used for a request body.
-                    request.AddParameter("undefined", /*lang=json,strict*/ "{\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text.ToString()) + ",\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text.ToString()) + ",\n    \"SignData\": \"" + ecData + "\",\n    \"Token\": " + JsonConvert.ToString(txtToken.Text.Trim()) + "\n}", ParameterType.RequestBody);
+                    request.AddParameter("undefined", /*lang=json,strict*/ "{\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text) + ",\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text) + ",\n    \"SignData\": \"" + ecData + "\",\n    \"Token\": " + JsonConvert.ToString(txtToken.Text.Trim()) + "\n}", ParameterType.RequestBody);
                     IRestResponse restResponse = client.Execute(request);
 
                     // IsSuccessful covers both transport errors and non-2xx status codes; either

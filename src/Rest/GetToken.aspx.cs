@@ -60,8 +60,8 @@ namespace BrabeFen.Rest
                     // date, order ID, return URL, extra info and invoice number. Amount loses its
                     // separators exactly as in the body, so both carry the same value.
                     string signData = string.Join(",",
-                                                    new string[] { txtMrchID.Text.ToString(),
-                                                        txtTerminalID.Text.ToString(),
+                                                    new string[] { txtMrchID.Text,
+                                                        txtTerminalID.Text,
                                                         txtAmount.Text.Trim().Replace(",", ""),
                                                         txtDocDate.Text.Trim(),
                                                         OrderID,
@@ -78,8 +78,8 @@ namespace BrabeFen.Rest
                     var request = new RestRequest(Method.POST);
                     request.AddHeader("cache-control", "no-cache");
                     request.AddHeader("Content-Type", "application/json");
-                    request.AddParameter("undefined", /*lang=json,strict*/ "{\r\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text.ToString()) +
-                                                                                ",\r\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text.ToString()) +
+                    request.AddParameter("undefined", /*lang=json,strict*/ "{\r\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text) +
+                                                                                ",\r\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text) +
                                                                                 ",\r\n    \"SignData\": \"" + ecData +
                                                                                 "\",\r\n    \"Amount\": " + txtAmount.Text.Trim().Replace(",", "") +
                                                                                 ",\r\n    \"DocDate\": " + JsonConvert.ToString(txtDocDate.Text.Trim()) +

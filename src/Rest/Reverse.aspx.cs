@@ -33,7 +33,7 @@ namespace BrabeFen.Rest
                 {
                     // Signed text is merchant ID, terminal ID and trimmed token joined by commas,
                     // as in Confirm.
-                    string signData = string.Join(",", new string[] { txtMrchID.Text.ToString(), txtTerminalID.Text.ToString(), txtToken.Text.Trim() });
+                    string signData = string.Join(",", new string[] { txtMrchID.Text, txtTerminalID.Text, txtToken.Text.Trim() });
                     Crypto cc = new Crypto(txtKey.Text.Trim(), txtIV.Text.Trim(), txtFingrKey.Text.Trim());
                     if (!cc.Encrypt(signData, ref ecData, ref exMsg))
                     {
@@ -45,7 +45,7 @@ namespace BrabeFen.Rest
                     var request = new RestRequest(Method.POST);
                     request.AddHeader("cache-control", "no-cache");
                     request.AddHeader("Content-Type", "application/json");
-                    request.AddParameter("undefined", /*lang=json,strict*/ "{\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text.ToString()) + ",\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text.ToString()) + ",\n    \"SignData\": \"" + ecData + "\",\n    \"Token\": " + JsonConvert.ToString(txtToken.Text.Trim()) + "\n}", ParameterType.RequestBody);
+                    request.AddParameter("undefined", /*lang=json,strict*/ "{\n    \"MerchantID\": " + JsonConvert.ToString(txtMrchID.Text) + ",\n    \"TerminalID\": " + JsonConvert.ToString(txtTerminalID.Text) + ",\n    \"SignData\": \"" + ecData + "\",\n    \"Token\": " + JsonConvert.ToString(txtToken.Text.Trim()) + "\n}", ParameterType.RequestBody);
                     IRestResponse restResponse = client.Execute(request);
 
                     // Transport errors and non-2xx replies both fall through to the connection
