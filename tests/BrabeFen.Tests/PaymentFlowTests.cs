@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BrabeFen.Tests
 {
-    // The jobs of one flow, Soap/ or Rest/, through the started site and gateway stand-in.
+    // The pages of one flow, Soap/ or Rest/, through the started site and gateway stand-in.
     public abstract class PaymentFlowTests
     {
         protected abstract string Kind { get; }
